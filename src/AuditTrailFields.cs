@@ -1,0 +1,7 @@
+namespace AuditTrailResource
+{
+    //Resources of the audit trail report page, in AuditTrailFields.resx
+    public class AuditTrailFields
+    {
+    }
+}
