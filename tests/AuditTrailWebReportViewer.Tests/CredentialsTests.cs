@@ -24,9 +24,9 @@ namespace AuditTrailWebReportViewer.Tests
         public void ReportServerCredentialsFollowTheDomainFlag()
         {
             key.SetValue("ReportingServicesDomainEnabled", "False");
-            ICredentials fixedAccount = ReportServer.GetReportServerCredentials().NetworkCredentials;
-            Assert.Equal("report_viewer", fixedAccount.GetCredential(new Uri("http://localhost/"), "Basic").UserName);
-            Assert.Equal("Viewer:Pass2", fixedAccount.GetCredential(new Uri("http://localhost/"), "Basic").Password);
+            NetworkCredential fixedAccount = ReportServer.GetReportServerCredentials().NetworkCredentials.GetCredential(new Uri("http://localhost/"), "Basic");
+            Assert.Equal("report_viewer", fixedAccount.UserName);
+            Assert.Equal("Viewer:Pass2", fixedAccount.Password);
             key.SetValue("ReportingServicesDomainEnabled", "True");
             Assert.Same(CredentialCache.DefaultCredentials, ReportServer.GetReportServerCredentials().NetworkCredentials);
         }
