@@ -42,6 +42,11 @@ namespace Microsoft.Reporting.WebForms
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
+            //A page that never asked for its report has none: no session entry is made for it
+            if (ViewState["ReportKey"] == null)
+            {
+                return;
+            }
             ServerReport report = ServerReport;
             if (report.ReportServerUrl == null && report.ReportPath == null)
             {
