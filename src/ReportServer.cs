@@ -67,14 +67,12 @@ namespace AuditTrailWebReportViewer
             if (!IsDomainAccountEnabledToAccessReports())
             {
                 string[] CredArr = DBCredentials.GetMgtsSSRSAcount();
-                #region reportServerCredentials
                 reportServerCredentials = new FixedReportServerCredentials(CredArr[0], CredArr[1]);
             }
             else
             {
                 reportServerCredentials = new WindowsReportServerCredentials();
             }
-            #endregion
             return reportServerCredentials;
         }
 
