@@ -81,12 +81,12 @@ namespace AuditTrailWebReportViewer
         {
             bool IsDomainEnabled = false;
             string reportServerUrlKeyPath = @"SOFTWARE\Security Systems\Platform";
-            string reportServerUrlKeyName = @"ReportingServicesDomainEnabled";
+            string domainEnabledKeyName = @"ReportingServicesDomainEnabled";
             using (RegistryKey reportServerRegKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(reportServerUrlKeyPath))
             {
-                if (reportServerRegKey != null && reportServerRegKey.GetValue(reportServerUrlKeyName) != null)
+                if (reportServerRegKey != null && reportServerRegKey.GetValue(domainEnabledKeyName) != null)
                 {
-                    IsDomainEnabled = Convert.ToBoolean(reportServerRegKey.GetValue(reportServerUrlKeyName));
+                    IsDomainEnabled = Convert.ToBoolean(reportServerRegKey.GetValue(domainEnabledKeyName));
                 }
             }
             return IsDomainEnabled;
